@@ -1,0 +1,10 @@
+   /// <summary>
+   /// Numbering starts at 1, so default value 0 names no member.
+   /// </summary>
+   public enum GPGameRequestType {
+		
+		TYPE_GIFT = 1,
+		
+		TYPE_WISH = 2
+	
+};
