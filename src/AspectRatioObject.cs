@@ -210,9 +210,9 @@ public class AspectRatioObject : MonoBehaviour
 				if(horizontal_align == ALIGNS_H.RIGHT)
 					npos.x = rt.x - offsetH;
 				if(vertical_align == ALIGNS_V.BOTTOM)
-					npos.y = lb.y + offsetH;
+					npos.y = lb.y + offsetV;
 				if(vertical_align == ALIGNS_V.TOP)
-					npos.y = rt.y - offsetH;
+					npos.y = rt.y - offsetV;
 				
 				Vector3 cpos3 = transform.position;
 				if (cpos3.x!=npos.x || cpos3.y!=npos.y || cpos3.z!=npos.z)

@@ -124,7 +124,7 @@ public class Bunny:ObjectB
 			SetState(newstate,needpuff);
 		}
 	}
-	public void SetState(int newstate,bool needpuff)
+	public void SetState(int newstate,bool needpuff=false)
 	{
 		mark_stop_arrow.GetComponent<Renderer>().enabled=false;
 		

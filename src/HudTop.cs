@@ -7,8 +7,8 @@ public class HudTop : MonoBehaviour
 	public HudNumber num_inhouse;
 	public HudNumber num_inhat;
 	public HudNumber num_ingame;
-	public Aligner mark_pause;
-	public Aligner mark_fastforward;
+	public AspectRatioObject mark_pause;
+	public AspectRatioObject mark_fastforward;
 
 	float blinktimer;
 	Level lvl;

@@ -104,14 +104,14 @@ public class Level : MonoBehaviour {
   /// as always available.
   /// </summary>
   public int GetToolNumFromState(int s) {
-    if (s == Bunny.STATE_SHARP_DRILL) return gear_drill;
-    if (s == Bunny.STATE_SPADE) return gear_spade;
-    if (s == Bunny.STATE_SHARP_PICK) return gear_pick;
-    if (s == Bunny.STATE_SHARP_BUILDER) return gear_builder;
-    if (s == Bunny.STATE_SHARP_BBUILDER) return gear_bbuilder;
-    if (s == Bunny.STATE_SHARP_BOMB) return gear_bomb;
-    if (s == Bunny.STATE_SHARP_ROCKET) return gear_rocket;
-    if (s == Bunny.STATE_SHARP_PARACHUTE) return gear_parachute;
+    if (s == Bunny.BUNNY_DRILL) return gear_drill;
+    if (s == Bunny.BUNNY_SPADE) return gear_spade;
+    if (s == Bunny.BUNNY_PICK) return gear_pick;
+    if (s == Bunny.BUNNY_BUILD) return gear_builder;
+    if (s == Bunny.BUNNY_BRIDGE) return gear_bbuilder;
+    if (s == Bunny.BUNNY_BOMB) return gear_bomb;
+    if (s == Bunny.BUNNY_ROCKET) return gear_rocket;
+    if (s == Bunny.BUNNY_PARACHUTE) return gear_parachute;
     return 1;
   }
   /// <summary>
@@ -119,14 +119,14 @@ public class Level : MonoBehaviour {
   /// tool was just used and the field is now 0. Unlisted states change nothing and return 1.
   /// </summary>
   public int DecToolNumFromState(int s) {
-    if (s == Bunny.STATE_SHARP_DRILL) return gear_drill--;
-    if (s == Bunny.STATE_SPADE) return gear_spade--;
-    if (s == Bunny.STATE_SHARP_PICK) return gear_pick--;
-    if (s == Bunny.STATE_SHARP_BUILDER) return gear_builder--;
-    if (s == Bunny.STATE_SHARP_BBUILDER) return gear_bbuilder--;
-    if (s == Bunny.STATE_SHARP_BOMB) return gear_bomb--;
-    if (s == Bunny.STATE_SHARP_ROCKET) return gear_rocket--;
-    if (s == Bunny.STATE_SHARP_PARACHUTE) return gear_parachute--;
+    if (s == Bunny.BUNNY_DRILL) return gear_drill--;
+    if (s == Bunny.BUNNY_SPADE) return gear_spade--;
+    if (s == Bunny.BUNNY_PICK) return gear_pick--;
+    if (s == Bunny.BUNNY_BUILD) return gear_builder--;
+    if (s == Bunny.BUNNY_BRIDGE) return gear_bbuilder--;
+    if (s == Bunny.BUNNY_BOMB) return gear_bomb--;
+    if (s == Bunny.BUNNY_ROCKET) return gear_rocket--;
+    if (s == Bunny.BUNNY_PARACHUTE) return gear_parachute--;
     return 1;
   }
   void ShowPauseMenu() {
@@ -408,11 +408,11 @@ public class Level : MonoBehaviour {
     for (int i = 0; i < objects.Count; i++) {
       Obj_powerup pw = objects[i].GetComponent<Obj_powerup>();
       if (pw != null) {
-        if (pw.type == Obj_powerup.TYPE_CARROT || 
-            pw.type == Obj_powerup.TYPE_CAULIFLOWER || 
-            pw.type == Obj_powerup.TYPE_CORN || 
-            pw.type == Obj_powerup.TYPE_RADISH || 
-            pw.type == Obj_powerup.TYPE_SALAD)
+        if (pw.type == Obj_powerup.POWERUP_CARROT || 
+            pw.type == Obj_powerup.POWERUP_CAULIFLOWER || 
+            pw.type == Obj_powerup.POWERUP_CORN || 
+            pw.type == Obj_powerup.POWERUP_RADISH || 
+            pw.type == Obj_powerup.POWERUP_SALAD)
           scoremax += pw.score;
       }
     }
@@ -470,26 +470,26 @@ public class Level : MonoBehaviour {
     Bunny bt = null;
     float shortestDist = 6400f;
     int toolcode = HudToolbar.instance.toolcode;
-    bool builder = toolcode == Bunny.STATE_SHARP_BUILDER;
-    bool bbuilder = toolcode == Bunny.STATE_SHARP_BBUILDER;
+    bool builder = toolcode == Bunny.BUNNY_BUILD;
+    bool bbuilder = toolcode == Bunny.BUNNY_BRIDGE;
     for (int i = 0; i < num; i++) {
       Bunny b = bunnies[i];
-      bool stopp = b.state == Bunny.STATE_STOPPER;
-      bool bridg = b.state == Bunny.STATE_SHARP_BUILDER;
+      bool stopp = b.state == Bunny.BUNNY_STOP;
+      bool bridg = b.state == Bunny.BUNNY_BUILD;
       bool check = !b.nocontrol;
       
       // Dead or later states, and bunnies rising while airborne, cannot be picked. The exceptions
       // are a parachute pick, a bunny that is building, and a stopper.
-      if (b.state >= Bunny.STATE_DEAD || (b.onground <= 0 && b.v.y > 0 && toolcode != Bunny.STATE_PARACHUTE && !bridg) && !stopp) check = false;
-      if (toolcode == Bunny.STATE_DIG) {
-        if (b.state == Bunny.STATE_DIG || b.state == Bunny.STATE_CLIMB) check = false;
+      if (b.state >= Bunny.BUNNY_GOIN || (b.onground <= 0 && b.v.y > 0 && toolcode != Bunny.BUNNY_PARACHUTE && !bridg) && !stopp) check = false;
+      if (toolcode == Bunny.BUNNY_DRILL) {
+        if (b.state == Bunny.BUNNY_DRILL || b.state == Bunny.BUNNY_BUILD) check = false;
       }
       // Tool codes above the parachute are never handed out this way, and a bunny already carrying
       // a parachute cannot get another.
-      if (toolcode > Bunny.STATE_PARACHUTE || (toolcode == Bunny.STATE_PARACHUTE && b.haveParachute)) check = false;
-      // Tool code 27 forces bunnies in states up to STATE_DEAD to be eligible, and line 437 passes
+      if (toolcode > Bunny.BUNNY_PARACHUTE || (toolcode == Bunny.BUNNY_PARACHUTE && b.haveParachute)) check = false;
+      // Tool code 27 forces bunnies in states up to BUNNY_GOIN to be eligible, and line 437 passes
       // false for it.
-      if (b.state <= Bunny.STATE_DEAD && toolcode == 27) check = true;
+      if (b.state <= Bunny.BUNNY_GOIN && toolcode == 27) check = true;
       
       if (check) {
         float dist = (pp.x - b.pos.x) * (pp.x - b.pos.x) + (pp.y - b.pos.y) * (pp.y - b.pos.y);
@@ -529,15 +529,15 @@ public class Level : MonoBehaviour {
     int beaten = 0;
     int dead = 0;
     
-    // The level ends only once every bunny is either in STATE_FALL or in STATE_OUT.
+    // The level ends only once every bunny is either in BUNNY_DEAD or in BUNNY_IN_HOUSE.
     for (int i = 0; i < num; i++) {
-      if (bunnies[i].state == Bunny.STATE_FALL)
+      if (bunnies[i].state == Bunny.BUNNY_DEAD)
         dead++;
-      if (bunnies[i].state == Bunny.STATE_OUT)
+      if (bunnies[i].state == Bunny.BUNNY_IN_HOUSE)
         beaten++;
     }
     if (beaten + dead == num)
-    if (beaten > dead)
+    if (beaten < dead)
       popup_failed.SetActive(true);
     else
       popup_end.SetActive(true);

@@ -75,8 +75,8 @@ public class Obj_beehive : ObjectB
 		Bunny bun = be.target;
 		int n = lvl.bunnies.Count;
 		if(bun!=null){
-			// States at or past BS_DIE drop the target, except sinking, which keeps it.
-			if(bun.state >= Bunny.BS_DIE && bun.state != Bunny.BS_SINK){
+			// States at or past BUNNY_PARACHUTE drop the target, except sinking, which keeps it.
+			if(bun.state >= Bunny.BUNNY_PARACHUTE && bun.state != Bunny.BUNNY_FALLDEAD){
 				be.target = null;
 			}else
 			if((pos.x - bun.pos.x)*(pos.x - bun.pos.x) + (pos.y - bun.pos.y)*(pos.y - bun.pos.y) > max_radius){
@@ -105,7 +105,7 @@ public class Obj_beehive : ObjectB
 				be.spr.color = c;
 				for(int i=0; i<n; i++){
 					bun=lvl.bunnies[i];
-					if(bun.state<Bunny.BS_DIE){
+					if(bun.state<Bunny.BUNNY_PARACHUTE){
 						dist = (pos.x - bun.pos.x)*(pos.x - bun.pos.x) + (pos.y - bun.pos.y)*(pos.y - bun.pos.y);
 						if(dist < min_radius){
 							be.target = bun;
@@ -157,7 +157,7 @@ public class Obj_beehive : ObjectB
 					// Turns the bunny to face away from the hive before dazing it.
 					if(be.target.pos.x>pos.x && be.target.left) be.target.left = !be.target.left;
 					if(be.target.pos.x<pos.x && !be.target.left) be.target.left = !be.target.left;
-					be.target.SetState(Bunny.BS_DIZZY);
+					be.target.SetState(Bunny.BUNNY_JUMP);
 					be.spr.GetComponent<AudioSource>().PlayOneShot(snd_bee,BunnyMania2.sound);
 					
 				}

@@ -136,7 +136,7 @@ public class Obj_chairlift : ObjectB
 		Bunny b;
 		for(int i=0; i<bs; i++){
 			b = lvl.bunnies[i];
-			if(b.state>Bunny.BS_DIE) continue;
+			if(b.state>Bunny.BUNNY_PARACHUTE) continue;
 			if(b.onground<=5) continue;
 			if(b.pos.y<=miny) continue;
 			if(b.pos.y>=maxy) continue;
@@ -151,8 +151,8 @@ public class Obj_chairlift : ObjectB
                     // A bunny walking toward the chair from more than 62 units away is dazed and
                     // pushed upward.
                     if(b.left && pp.x < b.pos.x - 62 || !b.left && pp.x > b.pos.x + 62 ){
-                        if(b.state!=Bunny.BS_DIZZY && b.state<=Bunny.BS_DIE && !b.jump_needturn  && !b.turning ) {
-                            b.SetState(Bunny.BS_DIZZY);
+                        if(b.state!=Bunny.BUNNY_JUMP && b.state<=Bunny.BUNNY_PARACHUTE && !b.jump_needturn  && !b.turning ) {
+                            b.SetState(Bunny.BUNNY_JUMP);
                             b.v.y = -2;
 						
                         }

@@ -31,7 +31,7 @@ public class Obj_chairlift_switch : ObjectB
 	
 	Level lvl;
 	Vector3 strpos;
-	Aligner alg;
+	AspectRatioObject alg;
 	
 	public override void Create (float x, float y, string str, int iid, int num2, float num3) {
 		Setup();
@@ -52,7 +52,7 @@ public class Obj_chairlift_switch : ObjectB
 		right.GetComponent<Collider>().enabled = hud_on;
 		left.GetComponent<Renderer>().enabled = hud_on;
 		right.GetComponent<Renderer>().enabled = hud_on;
-		alg = right.GetComponent<Aligner>();
+		alg = right.GetComponent<AspectRatioObject>();
 	}
 	
 	bool TestHud(){
@@ -70,19 +70,19 @@ public class Obj_chairlift_switch : ObjectB
 
 	void FixedUpdate () {
 		hud_on = false;
-		if(bunny==null || bunny.state!=Bunny.BS_CARRY){
+		if(bunny==null || bunny.state!=Bunny.BUNNY_USE){
 		    int bs = lvl.bunnies.Count;
             bool f = false;
 		    for(int i=0; i<bs; i++){
 			    Bunny b = lvl.bunnies[i];
 			    // Only a bunny within 5 units horizontally and 30 vertically is caught.
 			    if(b.pos.x < pos.x + 5 && b.pos.x > pos.x - 5 && b.pos.y < pos.y + 30 && b.pos.y > pos.y-30 )
-			    if(b.state == Bunny.BS_NORMAL){
+			    if(b.state == Bunny.BUNNY_WALK){
 				    f=true;
 			        if(b!=bunny){
 			            bunny = b;
 			            f = true;
-					    b.SetState(Bunny.BS_CARRY);
+					    b.SetState(Bunny.BUNNY_USE);
 				        // Ends the loop once one bunny is captured.
 				        i = bs;
 				    }
@@ -94,7 +94,7 @@ public class Obj_chairlift_switch : ObjectB
 			    bunny = null;
 		    }
 		}else
-		if(bunny!=null && bunny.state == Bunny.BS_CARRY){
+		if(bunny!=null && bunny.state == Bunny.BUNNY_USE){
 			hud_on = true;
 		}
 		

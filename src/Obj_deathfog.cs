@@ -27,10 +27,10 @@ public class Obj_deathfog : ObjectB {
 		int bs = lvl.bunnies.Count;
 		for(int i=0; i<bs; i++){
 			Bunny b = lvl.bunnies[i];
-			// Only bunnies not past BS_DIE are affected.
-			if(b.state<=Bunny.BS_DIE){
+			// Only bunnies not past BUNNY_PARACHUTE are affected.
+			if(b.state<=Bunny.BUNNY_PARACHUTE){
 				if(b.pos.x > pos.x && b.pos.x < pos.x+dim.x && b.pos.y > pos.y && b.pos.y < pos.y+dim.y ){
-					b.SetState(Bunny.BS_DIZZY2);
+					b.SetState(Bunny.BUNNY_SMOKEDIE);
 				}
 			}
 		}

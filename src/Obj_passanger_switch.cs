@@ -18,7 +18,7 @@ public class Obj_passanger_switch : ObjectB {
 	bool	hud_on;
 	Level	lvl;
 	Vector3	strpos;
-	Aligner	alg;
+	AspectRatioObject	alg;
 
 	public override void Create(float x, float y, string str, int iid, int num2, float num3)
 	{
@@ -47,7 +47,7 @@ public class Obj_passanger_switch : ObjectB {
 		right.GetComponent<Collider>().enabled	= hud_on;
 		left.GetComponent<Renderer>().enabled	= hud_on;
 		right.GetComponent<Renderer>().enabled	= hud_on;
-		alg						= right.GetComponent<Aligner>();
+		alg						= right.GetComponent<AspectRatioObject>();
 	}
 
 	bool	TestHud()

@@ -65,6 +65,7 @@ public class Obj_powerup : ObjectB
 		if (info == "POWERUP_CRATE_PICK")		type	= POWERUP_CRATE_PICK;
 		if (info == "POWERUP_CRATE_ROCKET")		type	= POWERUP_CRATE_ROCKET;
 		if (info == "POWERUP_CRATE_SPADE")		type	= POWERUP_CRATE_SPADE;
+		if (info == "POWERUP_CRATE_STOPPER")	type	= POWERUP_CRATE_STOPPER;
 
 		if (type == -1)
 		{

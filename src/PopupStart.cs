@@ -10,7 +10,7 @@ public class PopupStart : MonoBehaviour {
 	void OnEnable () {
 		txt_world.text = TextManager.instance.GetLoc ("@world"+ BunnyMania2.world_idx);
 		// Level 16 is labelled as the bonus level rather than by number.
-		if(BunnyMania2.level_idx==16) txt_level.text =TextManager.instance.GetLoc ("bonus");
+		if(BunnyMania2.level_idx==16) txt_level.text =TextManager.instance.GetLoc ("@bonus");
 		else txt_level.text = TextManager.instance.GetLoc ("@level")+" "+BunnyMania2.level_idx;
 	}
 	void Update(){
