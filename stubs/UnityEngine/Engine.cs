@@ -29,7 +29,7 @@ namespace UnityEngine
 		static List<GameObject> pendingWake = new List<GameObject>();
 		static List<Object> pendingDestroy = new List<Object>();
 		static Dictionary<int, KeyValuePair<string, Action>> scenes = new Dictionary<int, KeyValuePair<string, Action>>();
-		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static bool building;
 		static int pendingLoad = -1;
 		static float fixedAccum;
@@ -133,7 +133,7 @@ namespace UnityEngine
 
 		static MethodInfo Method(Type type, string name)
 		{
-			string key = type.FullName + ":" + name;
+			(Type, string) key = (type, name);
 			MethodInfo m;
 			if (methods.TryGetValue(key, out m)) return m;
 			for (Type t = type; m == null && t != null && t != typeof(Component); t = t.BaseType)
@@ -191,28 +191,37 @@ namespace UnityEngine
 
 		static void ResumeRoutines(Func<Routine, bool> ready)
 		{
-			foreach (GameObject go in scene.ToArray())
-				foreach (Component c in go.components.ToArray())
+			List<MonoBehaviour> due = new List<MonoBehaviour>();
+			foreach (GameObject go in scene)
+				foreach (Component c in go.components)
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb == null || mb.routines.Count == 0 || mb.IsDead || !go.activeInHierarchy) continue;
-					foreach (Routine r in mb.routines.ToArray())
-						if (mb.routines.Contains(r) && ready(r)) Step(r);
+					if (mb != null && mb.routines.Count > 0) due.Add(mb);
 				}
+			foreach (MonoBehaviour mb in due)
+			{
+				if (mb.IsDead || !mb.go.activeInHierarchy) continue;
+				foreach (Routine r in mb.routines.ToArray())
+					if (mb.routines.Contains(r) && ready(r)) Step(r);
+			}
 		}
 
 		static void Broadcast(string name, bool needsStart)
 		{
-			foreach (GameObject go in scene.ToArray())
+			List<Behaviour> due = new List<Behaviour>();
+			foreach (GameObject go in scene)
 			{
 				if (go.destroyed || !go.activeInHierarchy) continue;
-				foreach (Component c in go.components.ToArray())
+				foreach (Component c in go.components)
 				{
 					Behaviour b = c as Behaviour;
-					if (b == null || b.IsDead || !b.enabledFlag || !b.awoken || !go.activeInHierarchy) continue;
-					if (needsStart && !b.started) continue;
-					Call(b, name, null);
+					if (b != null && Method(b.GetType(), name) != null) due.Add(b);
 				}
+			}
+			foreach (Behaviour b in due)
+			{
+				if (b.IsDead || !b.enabledFlag || !b.awoken || (needsStart && !b.started) || !b.go.activeInHierarchy) continue;
+				Call(b, name, null);
 			}
 		}
 
