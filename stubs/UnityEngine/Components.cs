@@ -11,7 +11,6 @@ namespace UnityEngine
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public float depth;
-		public int cullingMask = -1;
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -107,10 +106,8 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public string sortingLayerName = "Default";
-		public int sortingOrder;
 		Material mat;
 		public Material material { get { return mat ?? (mat = new Material()); } set { mat = value; } }
-		public Material sharedMaterial { get { return material; } set { mat = value; } }
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 
@@ -151,9 +148,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		/// <summary>The last clip PlayOneShot was given (there is no sound to hear).</summary>
 		public AudioClip lastOneShot;
 		bool playing;
@@ -168,7 +163,7 @@ namespace UnityEngine
 		void Update() { if (playing) elapsed += Time.unscaledDeltaTime; }
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Once = 1, Loop = 2 }
 
 	public class AnimationCurve
 	{
@@ -187,9 +182,7 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length = 1f;
-		public float frameRate = 60f;
 		public WrapMode wrapMode = WrapMode.Once;
-		public bool legacy = true;
 		internal List<KeyValuePair<string, KeyValuePair<string, AnimationCurve>>> curves = new List<KeyValuePair<string, KeyValuePair<string, AnimationCurve>>>();
 
 		/// <summary>Animates a Transform's localScale.x, .y or .z at a path below the animated object.</summary>
@@ -291,10 +284,12 @@ namespace UnityEngine
 				if (!s.enabled) continue;
 				s.time += Time.deltaTime * s.speed;
 				if (s.time < s.length || s.speed <= 0) { s.clip.Apply(transform, s.time); continue; }
-				if (s.wrapMode == WrapMode.Loop) s.time = s.length > 0 ? s.time % s.length : 0;
-				else if (s.wrapMode == WrapMode.ClampForever) s.time = s.length;
-				else { s.clip.Apply(transform, s.length); s.enabled = false; s.time = 0; continue; }
-				s.clip.Apply(transform, s.time);
+				if (s.wrapMode == WrapMode.Loop)
+				{
+					s.time = s.length > 0 ? s.time % s.length : 0;
+					s.clip.Apply(transform, s.time);
+				}
+				else { s.clip.Apply(transform, s.length); s.enabled = false; s.time = 0; }
 			}
 		}
 	}

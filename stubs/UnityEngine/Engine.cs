@@ -22,7 +22,6 @@ namespace UnityEngine
 			internal object wait;
 			internal int frame;
 			internal float until;
-			internal bool fixedSeen;
 		}
 
 		static List<GameObject> scene = new List<GameObject>();
@@ -41,21 +40,19 @@ namespace UnityEngine
 		public static int errors;
 
 		public static void AddScene(int index, string name, Action build) { scenes[index] = new KeyValuePair<string, Action>(name, build); }
-		public static int SceneCount { get { return scenes.Count; } }
 		internal static int SceneIndex(string name)
 		{
 			foreach (KeyValuePair<int, KeyValuePair<string, Action>> s in scenes)
 				if (s.Value.Key == name) return s.Key;
 			throw new ArgumentException("Scene '" + name + "' is not in the build");
 		}
-		internal static string SceneName(int index) { return scenes[index].Key; }
 
 		/// <summary>Drops every object, scene and queued load (between tests).</summary>
 		public static void Reset()
 		{
 			scene.Clear(); pendingWake.Clear(); pendingDestroy.Clear(); scenes.Clear();
 			building = false; pendingLoad = -1; fixedAccum = 0; quit = false; errors = 0; frameCount = 0;
-			Time.timeScale = 1; Time.time = 0; Time.unscaledTime = 0;
+			Time.timeScale = 1; Time.time = 0;
 			Application.loadedLevel = -1; Application.loadedLevelName = "";
 			Input.Reset();
 		}
@@ -144,11 +141,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls a message on a component, as SendMessage and the player loop do; the
-		/// argument is passed when the method takes one. Returns false when there is no such method.</summary>
-		internal static bool Call(Component c, string name, object arg)
+		/// argument is passed when the method takes one; nothing happens when there is no such method.</summary>
+		internal static void Call(Component c, string name, object arg)
 		{
 			MethodInfo m = Method(c.GetType(), name);
-			if (m == null) return false;
+			if (m == null) return;
 			try
 			{
 				ParameterInfo[] ps = m.GetParameters();
@@ -160,7 +157,6 @@ namespace UnityEngine
 				errors++;
 				Console.Error.WriteLine("Exception in " + c.GetType().Name + "." + name + " on " + c.go.name + ": " + e.InnerException);
 			}
-			return true;
 		}
 
 		internal static Coroutine StartRoutine(MonoBehaviour mb, IEnumerator body)
@@ -184,7 +180,6 @@ namespace UnityEngine
 			if (!more) { r.owner.routines.Remove(r); return; }
 			r.wait = r.body.Current;
 			r.frame = frameCount;
-			r.fixedSeen = false;
 			WaitForSeconds ws = r.wait as WaitForSeconds;
 			if (ws != null) r.until = Time.time + ws.seconds;
 		}
@@ -246,7 +241,6 @@ namespace UnityEngine
 			frameCount++;
 			Input.BeginFrame();
 			Time.unscaledDeltaTime = FrameTime;
-			Time.unscaledTime += FrameTime;
 			float dt = FrameTime * Time.timeScale;
 			RunStarts();
 			fixedAccum += dt;
@@ -261,9 +255,8 @@ namespace UnityEngine
 			Time.time += dt;
 			RunStarts();
 			Broadcast("Update", true);
-			ResumeRoutines(r => r.frame < frameCount && (r.wait == null || r.wait is WWW
-				|| (r.wait is WaitForSeconds && Time.time >= r.until - 1e-5f)
-				|| !(r.wait is WaitForSeconds || r.wait is WaitForFixedUpdate || r.wait is WaitForEndOfFrame)));
+			ResumeRoutines(r => r.frame < frameCount && (r.wait is WaitForSeconds ? Time.time >= r.until - 1e-5f
+				: !(r.wait is WaitForFixedUpdate || r.wait is WaitForEndOfFrame)));
 			Broadcast("LateUpdate", true);
 			ResumeRoutines(r => r.wait is WaitForEndOfFrame);
 			FlushDestroys();
@@ -302,7 +295,13 @@ namespace UnityEngine
 			finally { building = false; }
 			List<GameObject> wake = new List<GameObject>(pendingWake);
 			pendingWake.Clear();
-			foreach (GameObject go in wake)
+			WakeAll(wake);
+		}
+
+		// Awake and OnEnable for the active objects among these, in order.
+		static void WakeAll(List<GameObject> objects)
+		{
+			foreach (GameObject go in objects)
 			{
 				if (go.prefab || go.destroyed || !go.activeInHierarchy) continue;
 				foreach (Component c in go.components.ToArray())
@@ -374,16 +373,7 @@ namespace UnityEngine
 				if (p.Key is Component && !(p.Key is Transform)) CopyFields(p.Key, p.Value, map);
 			if (pos.HasValue) root.transform.position = pos.Value;
 			if (rot.HasValue) root.transform.rotation = rot.Value;
-			if (!building)
-				foreach (GameObject go in made)
-				{
-					if (!go.activeInHierarchy) continue;
-					foreach (Component c in go.components.ToArray())
-					{
-						Behaviour b = c as Behaviour;
-						if (b != null && !b.destroyed && go.activeInHierarchy) Wake(b);
-					}
-				}
+			if (!building) WakeAll(made);
 			return original is GameObject ? root : (Object)map[original];
 		}
 
@@ -463,9 +453,6 @@ namespace UnityEngine
 		public static float deltaTime = Engine.FrameTime;
 		public static float unscaledDeltaTime = Engine.FrameTime;
 		public static float time;
-		public static float unscaledTime;
-		public static float fixedDeltaTime = 0.02f;
-		public static int frameCount { get { return Engine.frameCount; } }
 	}
 
 	public class YieldInstruction { }

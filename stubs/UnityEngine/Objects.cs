@@ -151,13 +151,6 @@ namespace UnityEngine
 				if (g.tag == tag && g.activeInHierarchy) l.Add(g);
 			return l.ToArray();
 		}
-
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject g in Engine.Objects())
-				if (g.name == name && g.activeInHierarchy) return g;
-			return null;
-		}
 	}
 
 	public class Component : Object
@@ -178,7 +171,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-		public bool CompareTag(string t) { return go.tag == t; }
 	}
 
 	public class Behaviour : Component
@@ -203,13 +195,12 @@ namespace UnityEngine
 		[NonSerialized] internal List<Engine.Routine> routines = new List<Engine.Routine>();
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine); }
-		public void StopAllCoroutines() { routines.Clear(); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public sealed class Coroutine { }
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[NonSerialized] internal Transform parentT;
 		[NonSerialized] internal List<Transform> children = new List<Transform>();
@@ -263,7 +254,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
@@ -291,9 +281,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-
-		public void Translate(Vector3 v) { position += rotation * v; }
 		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)

@@ -32,18 +32,17 @@ namespace UnityEngine
 			get
 			{
 				Resolution[] r = new Resolution[modes.GetLength(0)];
-				for (int i = 0; i < r.Length; i++) r[i] = new Resolution { width = modes[i, 0], height = modes[i, 1], refreshRate = 60 };
+				for (int i = 0; i < r.Length; i++) r[i] = new Resolution { width = modes[i, 0], height = modes[i, 1] };
 				return r;
 			}
 		}
 		/// <summary>The desktop's mode.</summary>
-		public static Resolution currentResolution { get { return new Resolution { width = 1920, height = 1080, refreshRate = 60 }; } }
+		public static Resolution currentResolution { get { return new Resolution { width = 1920, height = 1080 }; } }
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 	}
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 	}
 
@@ -53,7 +52,6 @@ namespace UnityEngine
 		static HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		static bool mouseHeld;
 		static float scroll;
-		static List<Touch> touches = new List<Touch>();
 		public static Vector3 mousePosition { get; private set; }
 
 		/// <summary>Set by the start: the pointer and whether button 0 is held.</summary>
@@ -61,13 +59,8 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool isHeld) { if (isHeld) held.Add(key); else held.Remove(key); }
 		/// <summary>Wheel notches for the next frame.</summary>
 		public static void SetScroll(float notches) { scroll = notches * 0.1f; }
-		public static void SetTouches(params Vector2[] positions)
-		{
-			touches.Clear();
-			for (int i = 0; i < positions.Length; i++) touches.Add(new Touch { fingerId = i, position = positions[i] });
-		}
 
-		internal static void Reset() { held.Clear(); prev.Clear(); down.Clear(); up.Clear(); mouseHeld = false; scroll = 0; touches.Clear(); mousePosition = Vector3.zero; }
+		internal static void Reset() { held.Clear(); prev.Clear(); down.Clear(); up.Clear(); mouseHeld = false; scroll = 0; mousePosition = Vector3.zero; }
 		internal static void BeginFrame()
 		{
 			down.Clear(); up.Clear();
@@ -81,8 +74,9 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static float GetAxis(string axis) { return axis == "Mouse ScrollWheel" ? scroll : 0f; }
-		public static int touchCount { get { return touches.Count; } }
-		public static Touch GetTouch(int index) { return touches[index]; }
+		/// <summary>There is no touch screen: the start drives the mouse.</summary>
+		public static int touchCount { get { return 0; } }
+		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index"); }
 	}
 
 	/// <summary>Kept in a text file (one "kind key value" a line) whose path the start sets.</summary>
@@ -184,13 +178,10 @@ namespace UnityEngine
 
 	public class WWW
 	{
-		public readonly string url;
 		public byte[] bytes;
 		public string error;
-		public bool isDone = true;
 		public WWW(string url)
 		{
-			this.url = url;
 			try
 			{
 				if (!url.StartsWith("file://")) throw new IOException("no network");

@@ -47,7 +47,7 @@ public class tk2dSpriteAnimationFrame
 
 public class tk2dSpriteAnimationClip
 {
-	public enum WrapMode { Loop, LoopSection, Once, PingPong, RandomFrame, RandomLoop, Single }
+	public enum WrapMode { Loop, Once }
 	public string name;
 	public tk2dSpriteAnimationFrame[] frames = new tk2dSpriteAnimationFrame[0];
 	public float fps = 30f;
@@ -85,7 +85,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	public tk2dSpriteAnimationClip CurrentClip { get { return current; } }
 	public float ClipFps { get { return clipFps; } set { clipFps = value; } }
 	public bool Playing { get { return playing && !paused; } }
-	public bool Paused { get { return paused; } }
 	/// <summary>The frame shown; a once clip that has ended reports its frame count.</summary>
 	public int CurrentFrame { get { return frame; } }
 
@@ -115,7 +114,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
 	public void Stop() { playing = false; }
 	public void Pause() { paused = true; }
-	public void Resume() { paused = false; }
 
 	public void SetFrame(int currFrame)
 	{
@@ -138,7 +136,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		int n = current.frames.Length;
 		if (n == 0) return;
 		int f = (int)clipTime;
-		if (current.wrapMode == tk2dSpriteAnimationClip.WrapMode.Once || current.wrapMode == tk2dSpriteAnimationClip.WrapMode.Single)
+		if (current.wrapMode == tk2dSpriteAnimationClip.WrapMode.Once)
 		{
 			if (f >= n)
 			{
