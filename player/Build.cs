@@ -54,6 +54,13 @@ namespace Player
 			return a;
 		}
 
+		/// <summary>A HudNumber on go with digit sprites num1, num10, ... laid out leftwards.</summary>
+		public static HudNumber Digits(GameObject go, int count, float step, float x = 0, float y = 0)
+		{
+			for (int i = 0, k = 1; i < count; i++, k *= 10) Sprite(Make("num" + k, go, x - i * step, y), "number_0");
+			return go.AddComponent<HudNumber>();
+		}
+
 		public static TextMesh Text(GameObject parent, string name, string text, float x = 0, float y = 0)
 		{
 			TextMesh t = Make(name, parent, x, y).AddComponent<TextMesh>();

@@ -61,7 +61,7 @@ namespace Player
 						Input.SetMouse(new Vector2(Num(p[1]), Num(p[2])), false);
 						Engine.Frame();
 						break;
-					case "down/2": Input.SetMouse(new Vector2(Num(p[1]), Num(p[2])), true); Engine.Frame(); break;
+					case "down/2":
 					case "move/2": Input.SetMouse(new Vector2(Num(p[1]), Num(p[2])), true); Engine.Frame(); break;
 					case "up/0": Input.SetMouse(Input.mousePosition, false); Engine.Frame(); break;
 					case "key/1":

@@ -11,12 +11,11 @@ namespace Player
 	/// </summary>
 	public static class WorldPrefabs
 	{
-		public static void Make(Level lvl, int world)
+		public static void Make(Level lvl, Camera gui)
 		{
-			Camera gui = GuiCamera();
 			lvl.prefab_Bunny = MakeBunny();
 			GameObject score = Build.Make("ScoreMark");
-			Digits(score, 4);
+			Build.Digits(score, 4, 12);
 			score.AddComponent<ScoreMark>();
 			lvl.prefab_Score = Build.Prefab(score);
 
@@ -33,7 +32,7 @@ namespace Player
 			lvl.prefab_Obj_end = P(end);
 
 			Obj_powerup pw = Obj<Obj_powerup>("Obj_powerup", "carrot_s", true);
-			Digits(pw.gameObject, 2);
+			Build.Digits(pw.gameObject, 2, 12);
 			lvl.prefab_Obj_powerup = P(pw);
 			lvl.prefab_Obj_sign = P(Obj<Obj_sign>("Obj_sign", "sign_bunny_s"));
 
@@ -72,7 +71,7 @@ namespace Player
 			lvl.prefab_Obj_hint_builder = P(Obj<Obj_hint_builder>("Obj_hint_builder", "hint_builder"));
 			lvl.prefab_Obj_hint_bbuilder = P(Obj<Obj_hint_builder>("Obj_hint_bbuilder", "hint_bbuilder"));
 			Obj_hint_num hn = Obj<Obj_hint_num>("Obj_hint_number", null);
-			Digits(hn.gameObject, 2);
+			Build.Digits(hn.gameObject, 2, 12);
 			lvl.prefab_Obj_hint_number = P(hn);
 		}
 
@@ -88,7 +87,7 @@ namespace Player
 			GameObject puff = Part(b, "puff", "puff_0", 0, 10).gameObject;
 			Build.Animator(puff, Build.Clip("puff", 8, 20, false));
 			b.puff = puff.AddComponent<ObjectB>();
-			b.num_brickcnt = Digits(Build.Inactive(Build.Make("num_brickcnt", b.gameObject, 6, 45)), 2);
+			b.num_brickcnt = Build.Digits(Build.Inactive(Build.Make("num_brickcnt", b.gameObject, 6, 45)), 2, 12);
 			b.mark_stop_arrow = Part(b, "mark_stop_arrow", "mark_stop_arrow", 0, 45).gameObject;
 			b.mark_parachute = Build.Inactive(Part(b, "mark_parachute", "mark_parachute", 0, 45).gameObject);
 			b.lightning = Part(b, "lightning", "lightning", 0, 60);
@@ -203,20 +202,5 @@ namespace Player
 			return go;
 		}
 
-		/// <summary>A HudNumber with digit sprites num1, num10, ... right to left.</summary>
-		static HudNumber Digits(GameObject go, int count)
-		{
-			for (int i = 0, k = 1; i < count; i++, k *= 10) Build.Sprite(Build.Make("num" + k, go, -12 * i), "number_0");
-			return go.AddComponent<HudNumber>();
-		}
-
-		/// <summary>The scene's GUI camera (made before Level), which the switch buttons align to.</summary>
-		static Camera GuiCamera()
-		{
-			foreach (GameObject go in Engine.Objects())
-				if (go.GetComponent<GUICamera>() != null) return go.GetComponent<Camera>();
-			Debug.LogError("WorldPrefabs: no GUI camera in the scene");
-			return null;
-		}
 	}
 }

@@ -60,7 +60,7 @@ namespace Player
 			lvl.level_idx = 1;
 			lvl.hintholder = Parts.Make("hints").transform;
 			lvl.effects = new[] { Parts.Make("effect", null, 0, 0, 50).AddComponent<ParticleSystem>() };
-			WorldPrefabs.Make(lvl, world);
+			WorldPrefabs.Make(lvl, guiCam);
 
 			GameObject hud = Parts.Make("HUD", gui, 0, 0, 10);
 			GameObject tbo = Parts.Make("HudToolbar", hud);
@@ -87,10 +87,10 @@ namespace Player
 			GameObject top = Parts.Make("HudTop", hud, 0, GuiSize - 0.8f);
 			HudTop ht = top.AddComponent<HudTop>();
 			ht.gui_camera = guiCam;
-			ht.num_score = Number(Parts.Make("num_score", top, 1.6f), 5, 0.4f);
-			ht.num_inhouse = Number(Parts.Make("num_inhouse", top, 2.8f), 2, 0.4f);
-			ht.num_inhat = Number(Parts.Make("num_inhat", top, 4), 2, 0.4f);
-			ht.num_ingame = Number(Parts.Make("num_ingame", top, 5.2f), 2, 0.4f);
+			ht.num_score = Parts.Digits(Parts.Make("num_score", top, 1.6f), 5, 0.4f);
+			ht.num_inhouse = Parts.Digits(Parts.Make("num_inhouse", top, 2.8f), 2, 0.4f);
+			ht.num_inhat = Parts.Digits(Parts.Make("num_inhat", top, 4), 2, 0.4f);
+			ht.num_ingame = Parts.Digits(Parts.Make("num_ingame", top, 5.2f), 2, 0.4f);
 			ht.mark_pause = Mark(top, "mark_pause", guiCam);
 			ht.mark_fastforward = Mark(top, "mark_fastforward", guiCam);
 
@@ -111,7 +111,7 @@ namespace Player
 				Parts.Text(pe.vegetables[i], "count", "", 0.5f, -0.5f);
 			}
 			pe.highscore = Parts.Text(lvl.popup_end, "highscore", "@highscore", 0, -1);
-			pe.score = Number(Parts.Make("score", lvl.popup_end, 1, -2), 5, 0.5f);
+			pe.score = Parts.Digits(Parts.Make("score", lvl.popup_end, 1, -2), 5, 0.5f);
 			pe.music_win = Parts.Sound("music_win");
 			lvl.popup_failed = Popup(gui, "popup_failed", "@level_failed", -1.5f, -2, 3, 0, "PauseExit", "PauseRetry");
 			lvl.popup_failed.AddComponent<PopupFailed>().music_fail = Parts.Sound("music_fail");
@@ -180,15 +180,8 @@ namespace Player
 		static HudButton Tool(GameObject parent, string name, GameObject target, string function, string parameter, float x, float y, int digits = 0)
 		{
 			GameObject go = Icon(parent, name, target, function, x, y, parameter).gameObject;
-			if (digits > 0) Number(go, digits, 1, 2, -2);
+			if (digits > 0) Parts.Digits(go, digits, 1, 2, -2);
 			return go.AddComponent<HudButton>();
-		}
-
-		/// <summary>A HudNumber with digit children num1, num10, ... laid out leftwards.</summary>
-		static HudNumber Number(GameObject go, int digits, float step, float x = 0, float y = 0)
-		{
-			for (int i = 0, k = 1; i < digits; i++, k *= 10) Part(go, "num" + k, "number_0", x - i * step, y);
-			return go.AddComponent<HudNumber>();
 		}
 
 		static AspectRatioObject Mark(GameObject parent, string name, Camera cam)
