@@ -52,7 +52,7 @@ namespace Player
 			main.help = help;
 			main.LicenseError = Parts.Text(m, "license_error", "@license_error/40", 0, 240).gameObject;
 			string[] items = { "play", "WorldSelector", "options", "Options", "help", "Help", "exit", "Exit" };
-			for (int i = 0; i < 4; i++) Btn(m, items[2 * i], m, "SelectMenu", items[2 * i + 1], 0, 150 - 90 * i, 260, 70, true, i == 3);
+			for (int i = 0; i < 4; i++) Btn(m, items[2 * i], m, "SelectMenu", items[2 * i + 1], 0, 150 - 90 * i, 260, 70);
 			Btn(m, "unlock_all", m, "UnlockAll", "", -330, -300, 220, 60);
 			Btn(m, "reset_all", m, "ResetAll", "", -80, -300, 220, 60);
 			MenuButton buy = Btn(m, "buy_now", null, "ShowLink", "", 330, -300, 220, 70);

@@ -22,6 +22,7 @@ public class Menu_LevelItem : MonoBehaviour {
 
 	public void SetNum(int num)
 	{
+		lvlnum=num;
 		// Items without digit sprites, such as the bonus level, get localized text instead.
 		if(num1==null)
 		{
@@ -29,8 +30,6 @@ public class Menu_LevelItem : MonoBehaviour {
 		}
 		else
 		{
-		lvlnum=num;
-
 		// Two digits, so only numbers 0 to 99 can show.
 		int tenth=num/10;
 		int first=num%10;

@@ -24,6 +24,7 @@ public class Menu_Main : MenuMenu {
 	private void ResetAll()
 	{
 		BunnyMania2.unlockall=false;
+		BunnyMania2.world_idx=0;
 		// Wipes all saved progress and settings, then reloads the first scene.
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.Save();

@@ -49,7 +49,7 @@ public class Obj_chairlift_wheel : ObjectB
 			int f = (int)cl.frmpos;
 				f=(f+4) % 4;
 				if(f<0)f = 0;
-				if(spr.scale.x > 0){
+				if(scale.x > 0){
 				    spra.SetFrame(f);
 				}else{
 					// Flipped wheels play the frames in reverse so they turn the same way on

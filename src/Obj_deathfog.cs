@@ -17,8 +17,8 @@ public class Obj_deathfog : ObjectB {
 		// Drawn 15 units narrower than the area that dazes.
 		scale.x = dim.x-15;
 		scale.y = dim.y;
-		x -= w/2;
-		y -= h/2;
+		pos.x = x - w/2;
+		pos.y = y - h/2;
 		pos.z = 30;
 		Render();
 	}

@@ -154,11 +154,11 @@ public class Obj_lift : ObjectB {
 		}
 		if (dr)
 		{
-			sound_on	= false;
+			sound_on	= true;
 		}
 		else
 		{
-			sound_on	= true;
+			sound_on	= false;
 		}
 
 		// move attached stuff

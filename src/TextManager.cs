@@ -289,6 +289,7 @@ public class TextManager:MonoBehaviour
 			pair.chrsize = tm.characterSize;
 			pair.txt = tm;
 			pair.id = tm.text;
+			tm.text = GetLoc(pair.id);
 
 			textpairs.Add(pair);
 		}

@@ -116,7 +116,11 @@ namespace Game.Tests
 			Assert.Equal(4000, l.score);
 			Assert.Equal(5, l.gear_drill);
 			Assert.Equal(Bunny.BUNNY_DEAD, l.bunnies[0].state);
-			Assert.InRange(l.bunnies[0].pos.x, 2496, 2688);
+			Assert.InRange(l.bunnies[0].pos.x, 2496, 2592); // the fog's rectangle is x 2496-2688
+			// Raised so that its rectangle ends just above the bunnies' path, the fog lets them walk under it.
+			l = Load(0, File.ReadAllText(Application.dataPath + "/testdata/allobjects.xml").Replace("x=\"2496\" y=\"192\"", "x=\"2496\" y=\"160\""));
+			Harness.Run("tap 894 48", "wait 14");
+			Assert.True(l.bunnies[0].pos.x > 2688);
 		}
 
 		[Fact]

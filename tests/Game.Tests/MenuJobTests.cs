@@ -103,7 +103,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void LevelSelector_OpenLevelLoadsWorldAndExitReturnsToSelector()
+		public void LevelSelector_OpenLevelLoadsWorldExitReturnsToSelectorAndBonusItemLoadsLevel16()
 		{
 			Harness.Start("world_1_level_1_star=3");
 			string s = Harness.Run("wait 4.6", "tap 512 534", "wait 1", "tap 512 444", "wait 1", "screen");
@@ -116,6 +116,12 @@ namespace Game.Tests
 			Menu("512", "312");
 			Assert.Equal("menu", Application.loadedLevelName);
 			Assert.Equal("Select a level", Title());
+			Harness.Start(Stars(45));
+			s = Harness.Run("wait 4.6", "tap 512 534", "wait 1", "tap 512 444", "wait 1", "down 900 300", "move 500 300", "move 100 300", "up", "wait 2", "screen");
+			Assert.Contains("892  364  text \"Bonus level\"", s);
+			s = Menu("892", "354");
+			Assert.Equal(16, Level.instance.level_idx);
+			Assert.Contains("512  456  text \"Bonus level\"", s);
 		}
 
 		[Fact]
