@@ -71,8 +71,7 @@ public class AspectRatioObject : MonoBehaviour
 		// The aspect is read once at start; later resizes are not picked up.
 		ar=CalculateAspect();
 		defpos=transform.position;
-		// defpos_loc is seeded from the world position, not localPosition.
-		defpos_loc = transform.position;
+		defpos_loc = transform.localPosition;
 		scale_offset_the_childs_old = scale_offset_the_childs;
 		LoadChilds();
 	}

@@ -854,7 +854,7 @@ public class Bunny:ObjectB
 			istest=lvl.TestCollPixel((int)(pos.x-22),(int)pos.y-13,CollisionB.DIR_SIDE)>0;
 			istest|=lvl.TestCollPixel((int)(pos.x-22),(int)pos.y+5,CollisionB.DIR_SIDE)>0;
 			istest|=lvl.TestCollPixel((int)(pos.x-22),(int)pos.y+6+FLIP_X_DIST-3,CollisionB.DIR_SIDE)>0;
-			lvl.ExplodeBricks(capsule.str.x,capsule.str.y,EXPLODE_BRICK_SIZE);
+			lvl.ExplodeBricks(capsule.stp.x,capsule.stp.y,EXPLODE_BRICK_SIZE);
 		}
 		else
 		{

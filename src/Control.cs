@@ -231,7 +231,7 @@ public class Control : MonoBehaviour {
 					float rv = Mathf.Abs(swipe_max.y - swipe_end.y) / Screen.width * 100;
 					float lv = Mathf.Abs(swipe_min.y - swipe_end.y) / Screen.width * 100;
 					
-					if(rh < 5 || lh < 5 || rv < 5 || lv > 5)
+					if(rh < 5 || lh < 5 || rv < 5 || lv < 5)
 					{
 						float dh = swipe_max.x - swipe_min.x;
 						float dv = swipe_max.y - swipe_min.y;

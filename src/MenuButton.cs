@@ -122,7 +122,7 @@ public class MenuButton : MonoBehaviour {
 			// same frame as the press.
 			if(
 				(activate_when_release && Control.touch_rel) ||
-				((!activate_when_release && Control.touch_press) || (Control.back_rel && back_button && activate_when_release))
+				((!activate_when_release && (Control.touch_press || (Control.back_press && back_button))) || (Control.back_rel && back_button && activate_when_release))
 				)
 			{
 				if(Control.touch_rel && snd_pop)

@@ -13,7 +13,7 @@ public class ObjectB : MonoBehaviour {
 		{
 			Debug.LogError("SPR anim error: "+gameObject.name);
 		}
-        if (clip != null && spr != null)
+        if (clip != null && spra != null)
         {
 			// The rate passed is fps*1000/400, so 20 fps gives 50.
 			spra.Play(clip,0,(fps*1000)/20/20);

@@ -29,6 +29,7 @@ public class Tutorial : MonoBehaviour {
 			// The size given here is only a starting value; loading the image resizes the texture.
 			Texture2D texTmp=new Texture2D(1024,1024,TextureFormat.RGB24,false);
 			www.LoadImageIntoTexture(texTmp);
+			www.Dispose();
 			tex=texTmp;
 			GameObject o=(GameObject)Instantiate(prefab_spr);
 			o.GetComponent<Renderer>().material.mainTexture=tex;
@@ -134,6 +135,8 @@ public class Tutorial : MonoBehaviour {
 				SoundManager.PlayOneShot(HudToolbar.instance.sfx_select);
 
 				img[cnt].SetActive(false);
+				Destroy(img[cnt].GetComponent<Renderer>().material.mainTexture);
+				Destroy(img[cnt].GetComponent<Renderer>().material);
 				Destroy(img[cnt]);
 				cnt++;
 

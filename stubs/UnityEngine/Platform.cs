@@ -191,6 +191,7 @@ namespace UnityEngine
 		}
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
+		public void Dispose() { bytes = null; }
 	}
 
 	public static class Debug

@@ -133,6 +133,10 @@ namespace Game.Tests
 			Harness.Run("wait 1");
 			Assert.Equal(0f, Time.timeScale);
 			Assert.Equal(t, b.starttimer);
+			// The pause mark is aligned 1.5 units in from the right edge and 2.2 (its vertical offset) down from the top.
+			HudTop h = Harness.Find<HudTop>();
+			Vector3 m = h.gui_camera.WorldToScreenPoint(h.mark_pause.transform.position);
+			Assert.Equal("952 662", string.Format(CultureInfo.InvariantCulture, "{0:0} {1:0}", m.x, m.y));
 			Harness.Run("tap 976 48", "tap 894 48");
 			Assert.Equal(10f, Time.timeScale);
 			Harness.Run("tap 48 720");
