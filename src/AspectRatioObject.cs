@@ -33,9 +33,7 @@ public class AspectRatioObject : MonoBehaviour
 	private bool scale_offset_the_childs_old = false;
 	
 	/// <summary>
-	/// Maps the screen's width/height ratio to one of the AR_ constants by nearest distance. The
-	/// err variable names do not match the ratios they hold, so ar_16_9err measures distance to 4:3
-	/// and returns AR_43; go by the ratio, not the name.
+	/// Maps the screen's width/height ratio to one of the AR_ constants by nearest distance.
 	/// </summary>
 	public static int CalculateAspect()
 	{
@@ -46,18 +44,18 @@ public class AspectRatioObject : MonoBehaviour
 		float ar_16_10 = 16f/10f;
 		// Example: 1920x1080 gives 1.777, nearest 16/9, so the result is AR_169. A zero screen
 		// height gives an infinite or NaN ratio and falls through to AR_32.
-		float realName=(float)Screen.width/(float)Screen.height;
-		float ar_16_9err=Mathf.Abs(ar_4_3 - realName);
-		float ar_3_2err=Mathf.Abs(ar_3_2 - realName);
-		float ar_16_10err=Mathf.Abs(ar_16_10 - realName);
-		float ar_4_3err=Mathf.Abs(ar_16_9 - realName);
+		float ratio=(float)Screen.width/Screen.height;
+		float ar_4_3err=Mathf.Abs(ar_4_3 - ratio);
+		float ar_3_2err=Mathf.Abs(ar_3_2 - ratio);
+		float ar_16_10err=Mathf.Abs(ar_16_10 - ratio);
+		float ar_16_9err=Mathf.Abs(ar_16_9 - ratio);
 		
 		// Comparisons are strict, so a tie between two ratios skips every branch and yields AR_32.
-		if((ar_16_9err < ar_4_3err && ar_16_9err < ar_16_10err && ar_16_9err < ar_3_2err))
+		if((ar_4_3err < ar_16_9err && ar_4_3err < ar_16_10err && ar_4_3err < ar_3_2err))
 			ar=AspectRatioObject.AR_43;
-		else if((ar_16_10err < ar_4_3err && ar_16_10err < ar_16_9err && ar_16_10err < ar_3_2err))
+		else if((ar_16_10err < ar_16_9err && ar_16_10err < ar_4_3err && ar_16_10err < ar_3_2err))
 			ar=AspectRatioObject.AR_1610;
-		else if((ar_4_3err < ar_16_9err && ar_4_3err < ar_16_10err && ar_4_3err < ar_3_2err))
+		else if((ar_16_9err < ar_4_3err && ar_16_9err < ar_16_10err && ar_16_9err < ar_3_2err))
 			ar=AspectRatioObject.AR_169;
 		else
 			ar=AspectRatioObject.AR_32;
