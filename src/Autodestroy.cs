@@ -7,6 +7,6 @@ public class Autodestroy : MonoBehaviour {
 		// Counts down in scaled time; a timer of zero or less destroys on the first frame.
 		timer-=Time.deltaTime;
 		if (timer<=0)
-						Object.Destroy (this.gameObject);
+						Object.Destroy (gameObject);
 	}
 }

@@ -21,7 +21,7 @@ public class FlyStar : MonoBehaviour {
 	{
 		transform.position=str;
 		
-		GetComponent<Renderer>().GetComponent<Renderer>().enabled=true;
+		GetComponent<Renderer>().enabled=true;
 		// A positive trail time restores the trail that was hidden by a negative one at burst.
 		GetComponent<TrailRenderer>().time=1;
 		transform.GetChild(0).gameObject.SetActive(false);
@@ -34,7 +34,7 @@ public class FlyStar : MonoBehaviour {
 	void Update () {
 		// Spin speed grows with both velocities and stops once they are zeroed.
 		transform.RotateAround(transform.position, Vector3.forward, -Time.deltaTime*vy*100*vx);
-		if(d>0 && GetComponent<Renderer>().GetComponent<Renderer>().enabled) 
+		if(d>0 && GetComponent<Renderer>().enabled) 
 		{
 			d-=Time.deltaTime;
 			// The sound plays once, as the launch delay runs out.
@@ -42,7 +42,7 @@ public class FlyStar : MonoBehaviour {
 		}
 		else
 		{
-			if(GetComponent<Renderer>().GetComponent<Renderer>().enabled)
+			if(GetComponent<Renderer>().enabled)
 			{
 				Vector3 p=transform.position;
 				p.x+=vx*Time.deltaTime;
@@ -58,7 +58,7 @@ public class FlyStar : MonoBehaviour {
 					transform.GetChild(0).gameObject.SetActive(true);
 					vx=vy=0;
 					GetComponent<TrailRenderer>().time=-1;
-					GetComponent<Renderer>().GetComponent<Renderer>().enabled=false;
+					GetComponent<Renderer>().enabled=false;
 					d=5;
 				}
 			}

@@ -25,22 +25,22 @@ public class MenuAnimator : MonoBehaviour
     public void Hide()
     {
 		state=HIDE;
-        base.GetComponent<Animation>().Stop();
+        GetComponent<Animation>().Stop();
     }
 
 	private IEnumerator coFadeIn () 
 	{
-		base.GetComponent<Animation>()[this.FadeOut_anim.name].time = 0f;
-		base.GetComponent<Animation>()[this.FadeIn_anim.name].time = 0f;
+		GetComponent<Animation>()[FadeOut_anim.name].time = 0f;
+		GetComponent<Animation>()[FadeIn_anim.name].time = 0f;
 		// With speed 0 the fade-in is held on its first frame for the delay, then released.
-		base.GetComponent<Animation>()[this.FadeIn_anim.name].speed = 0f;
+		GetComponent<Animation>()[FadeIn_anim.name].speed = 0f;
 
-		base.GetComponent<Animation>().Play(this.FadeIn_anim.name);
-		base.GetComponent<Animation>().Sample();
+		GetComponent<Animation>().Play(FadeIn_anim.name);
+		GetComponent<Animation>().Sample();
 		
-		yield return new WaitForSeconds(this.FadeIn_delay);
+		yield return new WaitForSeconds(FadeIn_delay);
 		
-		if(state==FADE_IN) base.GetComponent<Animation>()[this.FadeIn_anim.name].speed=1;
+		if(state==FADE_IN) GetComponent<Animation>()[FadeIn_anim.name].speed=1;
 	}
 	
     public void FadeIn()
@@ -52,38 +52,38 @@ public class MenuAnimator : MonoBehaviour
     public void FadeInFast()
     {
 		state=FADE_IN;
-        base.GetComponent<Animation>().Play(this.FadeIn_anim.name);
+        GetComponent<Animation>().Play(FadeIn_anim.name);
        	// Jumps straight to the end of the clip so the final pose shows at once.
-       	base.GetComponent<Animation>()[this.FadeIn_anim.name].normalizedTime=1;
-        base.GetComponent<Animation>()[this.FadeIn_anim.name].speed = 1f; 
-		base.GetComponent<Animation>().Sample();
+       	GetComponent<Animation>()[FadeIn_anim.name].normalizedTime=1;
+        GetComponent<Animation>()[FadeIn_anim.name].speed = 1f; 
+		GetComponent<Animation>().Sample();
     }
 
     public void FadeOutFast()
     {
 		state=FADE_OUT;
-		base.GetComponent<Animation>().Play(this.FadeOut_anim.name);
-       	base.GetComponent<Animation>()[this.FadeOut_anim.name].normalizedTime=1;
-        base.GetComponent<Animation>()[this.FadeOut_anim.name].speed = 1f;
-		base.GetComponent<Animation>().Sample();
+		GetComponent<Animation>().Play(FadeOut_anim.name);
+       	GetComponent<Animation>()[FadeOut_anim.name].normalizedTime=1;
+        GetComponent<Animation>()[FadeOut_anim.name].speed = 1f;
+		GetComponent<Animation>().Sample();
     }
 
 	private IEnumerator coFadeOut()
 	{
 		// Fades out only when a fade-in has been released; a held fade-in stays at its first
 		// frame.
-		if(base.GetComponent<Animation>()[this.FadeIn_anim.name].speed != 0f)
+		if(GetComponent<Animation>()[FadeIn_anim.name].speed != 0f)
 		{
-			base.GetComponent<Animation>()[this.FadeOut_anim.name].time=0;
-			base.GetComponent<Animation>()[this.FadeIn_anim.name].time=0;
-			base.GetComponent<Animation>().Sample();
+			GetComponent<Animation>()[FadeOut_anim.name].time=0;
+			GetComponent<Animation>()[FadeIn_anim.name].time=0;
+			GetComponent<Animation>().Sample();
 
 			// wait until delay has consumed!
-			yield return new WaitForSeconds(this.FadeOut_delay);
+			yield return new WaitForSeconds(FadeOut_delay);
 			
 			if(state==FADE_OUT && FadeOut_anim!=null)
 			{
-				base.GetComponent<Animation>().Play(this.FadeOut_anim.name);
+				GetComponent<Animation>().Play(FadeOut_anim.name);
 			}
 		}
 	}
@@ -96,20 +96,20 @@ public class MenuAnimator : MonoBehaviour
 
     private void Update()
     {
-        if (base.GetComponent<Animation>().isPlaying)
+        if (GetComponent<Animation>().isPlaying)
         {
             // Rebuilds the sprite each frame while an animation runs, so animated colour and scale
             // are applied.
-            tk2dSprite component = (tk2dSprite) base.GetComponent("tk2dSprite");
+            tk2dSprite component = (tk2dSprite)GetComponent("tk2dSprite");
             if (component != null)
             {
                 component.Build();
             }
         }
         // Hides once the fade-out is 99% done, so it never waits for the exact last frame.
-        if ((((state == FADE_OUT) && base.GetComponent<Animation>().IsPlaying(this.FadeOut_anim.name)) ) && (base.GetComponent<Animation>()[this.FadeOut_anim.name].normalizedTime >= 0.99f))
+        if (state == FADE_OUT && GetComponent<Animation>().IsPlaying(FadeOut_anim.name) && GetComponent<Animation>()[FadeOut_anim.name].normalizedTime >= 0.99f)
         {
-            this.Hide();
+            Hide();
         }
     }
 }

@@ -18,7 +18,7 @@ public class Obj_str : ObjectB {
     void Awake() {
         Setup();
         letsgotimer = 1f;
-        this.lvl = Level.instance;
+        lvl = Level.instance;
         Level.instance.str = this;
     }
 
@@ -147,7 +147,7 @@ public class Obj_str : ObjectB {
     }
 
     void Update() {
-        this.pos.z = 0f;
+        pos.z = 0f;
         Render();
 
         // The camera follows for one second. Unscaled time keeps this countdown running when
@@ -158,7 +158,7 @@ public class Obj_str : ObjectB {
             } else {
                 camupdate -= Time.deltaTime;
             }
-            var pos2 = (Vector3)this.transform.position;
+            var pos2 = transform.position;
             // Orthographic size is half the view height, so the hat sits a quarter of the view
             // above centre. A size of 240 puts the camera 120 below the hat.
             pos2.y -= Level.instance.cam.orthographicSize / 2f;
@@ -168,7 +168,7 @@ public class Obj_str : ObjectB {
     }
 
     public void DropBunny() {
-        this.timer = 0f;
+        timer = 0f;
         state = 1;
     }
 

@@ -9,61 +9,61 @@ public class Obj_tram : ObjectB {
     private float xxmax;
     private float frmpos;
 
-    public override void Create(float x, float y, string nnn, int size, int iid, float start) {
-        this.Setup();
-        this.lvl = Level.instance;
+    public override void Create(float x, float y, string info, int size, int iid, float start) {
+        Setup();
+        lvl = Level.instance;
 
-        this.w = (float)size;
+        w = size;
         y -= 15f;
         // Integer division drops the half for an odd size. The track runs from xxmin to xxmin +
         // size, and start is the fraction along it. For example, x 500, size 200 and start 0.5
         // give xxmin 400 and pos.x 500.
-        x -= (float)(size / 2);
-        this.xxmin = x;
-        this.xxmax = x + size;
+        x -= size / 2;
+        xxmin = x;
+        xxmax = x + size;
 
-        this.pos.x = x + start * (float)size;
-        this.pos.y = y;
-        this.pos.z = 0f;
-        this.frmpos = 0f;
+        pos.x = x + start * size;
+        pos.y = y;
+        pos.z = 0f;
+        frmpos = 0f;
     }
 
     public override int CollTest(float x, float y) {
-        return x >= this.pos.x - 25f && y >= this.pos.y - 20f && x <= this.pos.x + 25f && y <= this.pos.y + 18f ? CollisionB.COLL_OBJ : 0;
+        return x >= pos.x - 25f && y >= pos.y - 20f && x <= pos.x + 25f && y <= pos.y + 18f ? CollisionB.COLL_OBJ : 0;
     }
 
     void FixedUpdate() {
-        this.v.y = 0f;
+        v.y = 0f;
         // Drag is proportional to speed and scaled by sync, then speed is clamped to ±0.3. A
         // bunny's push of 1 is cut to 0.3 here on the next step.
-        this.v.x -= 0.01f * this.v.x * this.lvl.sync;
-        if (this.v.x > 0.3f) this.v.x = 0.3f;
-        if (this.v.x < -0.3f) this.v.x = -0.3f;
-        if (this.frmpos < 0f) this.frmpos += 4f;
-        int num = (int)this.frmpos;
-        num = (num + 4) % 4;
-        if (num < 0) num = 0;
-        this.setFrame(num);
+        v.x -= 0.01f * v.x * lvl.sync;
+        if (v.x > 0.3f) v.x = 0.3f;
+        if (v.x < -0.3f) v.x = -0.3f;
+        if (frmpos < 0f) frmpos += 4f;
+        int frm = (int)frmpos;
+        frm = (frm + 4) % 4;
+        if (frm < 0) frm = 0;
+        setFrame(frm);
 
-        this.pos.x += this.v.x * this.lvl.sync;
+        pos.x += v.x * lvl.sync;
 
-        if (this.pos.x < this.xxmin) {
-            this.pos.x = this.xxmin;
-        } else if (this.pos.x > this.xxmax) {
-            this.pos.x = this.xxmax;
+        if (pos.x < xxmin) {
+            pos.x = xxmin;
+        } else if (pos.x > xxmax) {
+            pos.x = xxmax;
         } else {
             // Wheel frames advance only while the tram is between its stops.
-            this.frmpos += this.v.x;
+            frmpos += v.x;
         }
 
-        int count = this.lvl.bunnies.Count;
-        float YUP = this.pos.y - 25f;
-        float YDN = this.pos.y + 10f;
-        float XLT = this.pos.x - 42f;
-        float XRT = this.pos.x + 42f;
+        int count = lvl.bunnies.Count;
+        float YUP = pos.y - 25f;
+        float YDN = pos.y + 10f;
+        float XLT = pos.x - 42f;
+        float XRT = pos.x + 42f;
 
         for (int i = 0; i < count; ++i) {
-            Bunny bun = this.lvl.bunnies[i];
+            Bunny bun = lvl.bunnies[i];
             // Only grounded bunnies in the box that are heading toward the tram are handled. The
             // tram is pushed away from the bunny. Walking bunnies turn, and those in states 1 to
             // 18 reset to state 0.
@@ -73,11 +73,11 @@ public class Obj_tram : ObjectB {
                 bun.pos.y >= YDN ||
                 bun.pos.x >= XRT ||
                 bun.pos.x <= XLT ||
-                !bun.left && this.pos.x <= bun.pos.x ||
-                bun.left && this.pos.x >= bun.pos.x) continue;
+                !bun.left && pos.x <= bun.pos.x ||
+                bun.left && pos.x >= bun.pos.x) continue;
 
-            if (this.pos.x > bun.pos.x) this.v.x += 1f;
-            else this.v.x -= 1f;
+            if (pos.x > bun.pos.x) v.x += 1f;
+            else v.x -= 1f;
 
             bun.pos.x -= bun.v.x;
 
@@ -87,7 +87,7 @@ public class Obj_tram : ObjectB {
                 bun.StartTurn();
             }
 
-            this.playSnd(this.snd_tram);
+            playSnd(snd_tram);
         }
     }
 

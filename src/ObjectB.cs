@@ -90,8 +90,8 @@ public class ObjectB : MonoBehaviour {
 	public void Render()
 	{
         Vector3 vec = pos + offset;
-        vec.y = 0f - vec.y;
-        base.transform.position = vec;
-        base.transform.localScale = scale;
+        vec.y = -vec.y;
+        transform.position = vec;
+        transform.localScale = scale;
 	}
 }
