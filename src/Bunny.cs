@@ -1056,8 +1056,7 @@ public class Bunny:ObjectB
 				// hit lands the bunny, clears downward speed and refills onground to ONGROUNDMAX.
 				for(int i=0;i<TURN_X_DIST;i++)
 				{
-					bool t = false;
-					t = lvl.TestCollPixel((int)(pos.x), (int)(pos.y + i + 15), CollisionB.DIR_BOTTOM | CollisionB.DIR_BRICK) > 0;
+					bool t = lvl.TestCollPixel((int)(pos.x), (int)(pos.y + i + 15), CollisionB.DIR_BOTTOM | CollisionB.DIR_BRICK) > 0;
 					if (t)
 					{
 						// Snaps down so the feet rest one pixel above the first solid pixel found,

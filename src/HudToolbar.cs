@@ -99,8 +99,7 @@ public class HudToolbar : MonoBehaviour
 		if (lvl.gear_rocket_on) activetools.Add(buttons[8]);
 		if (lvl.gear_parachute_on) activetools.Add(buttons[9]);
 
-		Vector3 p = Vector3.zero;
-		p = gui_camera.ViewportToWorldPoint(Vector3.zero);
+		Vector3 p = gui_camera.ViewportToWorldPoint(Vector3.zero);
 
 		// Needs at least two active tools, since the spacing is taken from the first two.
 		Vector3 pp = activetools[0].transform.position;

@@ -16,8 +16,7 @@ public class HudTop : MonoBehaviour
 	void Start()
 	{
 		lvl = Level.instance;
-		Vector3 p = Vector3.one;
-		p = gui_camera.ViewportToWorldPoint(Vector3.one);
+		Vector3 p = gui_camera.ViewportToWorldPoint(Vector3.one);
 		Vector3 pp = transform.position;
 		// Anchors the bar 5.6 world units left of the right screen edge.
 		pp.x = p.x - 5.6f;

@@ -224,7 +224,7 @@ public class Level : MonoBehaviour {
       // Unity's overloaded equality makes destroyed objects compare equal to null, so entries
       // already destroyed are skipped here.
       if (removables[i] != null) {
-        ObjectB rm = removables[i] as ObjectB;
+        ObjectB rm = removables[i];
         float dist = (x - rm.pos.x) * (x - rm.pos.x) + (y - rm.pos.y) * (y - rm.pos.y);
         if (dist <= rad2) {
           Destroy(rm.gameObject);
@@ -281,7 +281,7 @@ public class Level : MonoBehaviour {
     int idx = curx + cury * layers[0].w;
     
     int front_layersnum = frontlayers.Count;
-    int collider_lyersnum = layers.Count;
+    int collider_layersnum = layers.Count;
     
     //Super-front layers test
     for (int i = 0; i < front_layersnum; i++) {
@@ -296,7 +296,7 @@ public class Level : MonoBehaviour {
     }
     
     //General layers test
-    for (int i = 0; i < collider_lyersnum; i++) {
+    for (int i = 0; i < collider_layersnum; i++) {
       // General layers do not return early. Their hits are OR-ed together, so the result can
       // combine the bits of several layers.
       int spr = layers[i].data[idx];
@@ -417,7 +417,7 @@ public class Level : MonoBehaviour {
       }
     }
     star3_limit = scoremax;
-    star2_limit = (int)((float)(scoremax) * .75f);
+    star2_limit = (int)(scoremax * .75f);
     for (int i = 0; i < bunny_num; i++) {
       // Every bunny spawns at the start object. This relies on str having been set while the
       // objects were created.
@@ -487,8 +487,8 @@ public class Level : MonoBehaviour {
       // Tool codes above the parachute are never handed out this way, and a bunny already carrying
       // a parachute cannot get another.
       if (toolcode > Bunny.BUNNY_PARACHUTE || (toolcode == Bunny.BUNNY_PARACHUTE && b.haveParachute)) check = false;
-      // Tool code 27 forces bunnies in states up to BUNNY_GOIN to be eligible, and line 437 passes
-      // false for it.
+      // Tool code 27 forces bunnies in states up to BUNNY_GOIN to be eligible, and SetStatePick below
+      // is passed false for it.
       if (b.state <= Bunny.BUNNY_GOIN && toolcode == 27) check = true;
       
       if (check) {
@@ -1067,11 +1067,11 @@ public class Level : MonoBehaviour {
             if (type.Equals("volume")) {
               // x and y are already centred here, so this passes the right edge and top edge, with
               // the bottom edge as num.
-              AddObject(prefab_Obj_volume, (float)(x + w /2), (float)( y - h/2), null, y + h/2, 0);
+              AddObject(prefab_Obj_volume, x + w /2, y - h/2, null, y + h/2, 0);
               continue;
             }
             if (type.Equals("volume_small")) {
-              AddObject(prefab_Obj_volume_small, (float)(x + w /2), (float)( y - h/2), null, y + h/2, 0);
+              AddObject(prefab_Obj_volume_small, x + w /2, y - h/2, null, y + h/2, 0);
               continue;
             }
             

@@ -20,7 +20,7 @@ public class Obj_lift : ObjectB {
 	float	yymin;
 	float	yymax;
 
-	public override void Create(float x, float y, string nnn, int size, int iid, float start)
+	public override void Create(float x, float y, string info, int size, int iid, float start)
 	{
 		Setup();
 
@@ -30,7 +30,7 @@ public class Obj_lift : ObjectB {
 
 		lvl.collobjs.Add(this);
 
-		h	= (float)size;
+		h	= size;
 		// The lift range is centred 15 units above the given y; start 0..1 picks the position,
 		// e.g. size 200 and start 0.5 places it at the middle.
 		y	-= 15;

@@ -29,7 +29,7 @@ public class Obj_passanger : ObjectB
 
 		lvl.collobjs.Add(this);
 
-		w		= (float)size;
+		w		= size;
 		y		-= 15;
 
 		// The range is centred on x; start 0..1 picks the position, e.g. size 100 and start 0
