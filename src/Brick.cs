@@ -17,8 +17,8 @@ public class Brick : ObjectB {
 
 	public void SetPos(Vector3 p, bool left)
 	{
-		// Type 0 raises by 20, other types by BRICK_W (26).
-		if (type == 0) 
+		// Orange bricks raise by 20, other types by BRICK_W (26).
+		if (type == BRICK_ORANGE) 
 			p.y += 20;
 		else
 			p.y += BRICK_W;
@@ -35,16 +35,16 @@ public class Brick : ObjectB {
 		if (left == true) {
 			sprpos.Set (p.x + 20 + BRICK_W, p.y - 40, pos.z);
 			scale.x = -1;
-			if (type == 1)
+			if (type == BRICK_GREEN)
 				sprpos.x -= 2;
 		} else {
 			sprpos.Set (p.x - 20, p.y - 40, p.z);
-			if (type == 1)
+			if (type == BRICK_GREEN)
 				sprpos.x += 2;
 		}
-		if (type == 1)
+		if (type == BRICK_GREEN)
 						sprpos.y -= 10;
-		pos2.Set (p.x + BRICK_W, p.y + 9, 0);
+		pos2.Set (p.x + BRICK_W, p.y + BRICK_H, 0);
 		// need_add keeps repeated SetPos calls from registering the brick twice.
 		if (need_add) {
 			need_add = false;

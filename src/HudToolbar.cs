@@ -15,7 +15,7 @@ public class HudToolbar : MonoBehaviour
 	/// <summary>
 	/// Parallel to button_codes and buttons: entry i gives the tool code of button i.
 	/// </summary>
-	int[] tool_codes = { 0, 1, 2, 8, 3, 6, 7, 5, 4, 18 };
+	int[] tool_codes = { Bunny.BUNNY_WALK, Bunny.BUNNY_STOP, Bunny.BUNNY_DRILL, Bunny.BUNNY_SPADE, Bunny.BUNNY_PICK, Bunny.BUNNY_BUILD, Bunny.BUNNY_BRIDGE, Bunny.BUNNY_BOMB, Bunny.BUNNY_ROCKET, Bunny.BUNNY_PARACHUTE };
 	public static HudToolbar instance;
 
 	List<HudButton> activetools;
@@ -63,14 +63,14 @@ public class HudToolbar : MonoBehaviour
 	public int RefreshCnt(int i)
 	{
 		if (!buttons[i].gameObject.activeInHierarchy) return 0;
-		if (buttons[i].toolcode == 2) { buttons[i].SetNum(lvl.gear_drill); return lvl.gear_drill; }
-		if (buttons[i].toolcode == 8) { buttons[i].SetNum(lvl.gear_spade); return lvl.gear_spade; }
-		if (buttons[i].toolcode == 3) { buttons[i].SetNum(lvl.gear_pick); return lvl.gear_pick; }
-		if (buttons[i].toolcode == 6) { buttons[i].SetNum(lvl.gear_builder); return lvl.gear_builder; }
-		if (buttons[i].toolcode == 7) { buttons[i].SetNum(lvl.gear_bbuilder); return lvl.gear_bbuilder; }
-		if (buttons[i].toolcode == 5) { buttons[i].SetNum(lvl.gear_bomb); return lvl.gear_bomb; }
-		if (buttons[i].toolcode == 4) { buttons[i].SetNum(lvl.gear_rocket); return lvl.gear_rocket; }
-		if (buttons[i].toolcode == 18) { buttons[i].SetNum(lvl.gear_parachute); return lvl.gear_parachute; }
+		if (buttons[i].toolcode == Bunny.BUNNY_DRILL) { buttons[i].SetNum(lvl.gear_drill); return lvl.gear_drill; }
+		if (buttons[i].toolcode == Bunny.BUNNY_SPADE) { buttons[i].SetNum(lvl.gear_spade); return lvl.gear_spade; }
+		if (buttons[i].toolcode == Bunny.BUNNY_PICK) { buttons[i].SetNum(lvl.gear_pick); return lvl.gear_pick; }
+		if (buttons[i].toolcode == Bunny.BUNNY_BUILD) { buttons[i].SetNum(lvl.gear_builder); return lvl.gear_builder; }
+		if (buttons[i].toolcode == Bunny.BUNNY_BRIDGE) { buttons[i].SetNum(lvl.gear_bbuilder); return lvl.gear_bbuilder; }
+		if (buttons[i].toolcode == Bunny.BUNNY_BOMB) { buttons[i].SetNum(lvl.gear_bomb); return lvl.gear_bomb; }
+		if (buttons[i].toolcode == Bunny.BUNNY_ROCKET) { buttons[i].SetNum(lvl.gear_rocket); return lvl.gear_rocket; }
+		if (buttons[i].toolcode == Bunny.BUNNY_PARACHUTE) { buttons[i].SetNum(lvl.gear_parachute); return lvl.gear_parachute; }
 		return 1;
 	}
 
@@ -205,7 +205,7 @@ public class HudToolbar : MonoBehaviour
 		// the lines below then set the lightning state.
 		PushTool("lightning");
 		strtool = "lightning";
-		toolcode = 27;
+		toolcode = Bunny.BUNNY_BURN;
 		if (tool != null)
 		{
 			tool.SwitchOff();

@@ -32,13 +32,13 @@ public class HudTop : MonoBehaviour
 		for (int i=0; i<n; i++)
 		{
 			Bunny b = lvl.bunnies[i];
-			// State 22 counts as home; states up to 20 whose start timer has run out count as in
-			// play.
-			if (b.state == 22)
+			// Bunnies in the house count as home; those up to BUNNY_GOIN whose start timer has run
+			// out count as in play.
+			if (b.state == Bunny.BUNNY_IN_HOUSE)
 			{
 				inhouse++;
 			}
-			else if (b.state<=20 && b.starttimer<=0)
+			else if (b.state<=Bunny.BUNNY_GOIN && b.starttimer<=0)
 			{
 				ingame++;
 			}

@@ -487,9 +487,9 @@ public class Level : MonoBehaviour {
       // Tool codes above the parachute are never handed out this way, and a bunny already carrying
       // a parachute cannot get another.
       if (toolcode > Bunny.BUNNY_PARACHUTE || (toolcode == Bunny.BUNNY_PARACHUTE && b.haveParachute)) check = false;
-      // Tool code 27 forces bunnies in states up to BUNNY_GOIN to be eligible, and SetStatePick below
-      // is passed false for it.
-      if (b.state <= Bunny.BUNNY_GOIN && toolcode == 27) check = true;
+      // The lightning tool, BUNNY_BURN, makes bunnies in states up to BUNNY_GOIN eligible, and
+      // SetStatePick below is passed false for it.
+      if (b.state <= Bunny.BUNNY_GOIN && toolcode == Bunny.BUNNY_BURN) check = true;
       
       if (check) {
         float dist = (pp.x - b.pos.x) * (pp.x - b.pos.x) + (pp.y - b.pos.y) * (pp.y - b.pos.y);
@@ -504,7 +504,7 @@ public class Level : MonoBehaviour {
       }
     }
     if (bt != null) {
-      bt.SetStatePick(toolcode, toolcode != 27);
+      bt.SetStatePick(toolcode, toolcode != Bunny.BUNNY_BURN);
     }
   }
   void Update () {
@@ -1085,7 +1085,7 @@ public class Level : MonoBehaviour {
     vv.z = 80f;
     // Everything after the loop assumes at least one general layer exists and that level_idx is a
     // valid index into level_gfx.
-    vv.y = -layers[0].h * 64 + 64;
+    vv.y = -layers[0].h * BLOCKSIZE + BLOCKSIZE;
     for (int i = 0; i < level_gfx.Length; ++i) {
       level_gfx[i].SetActive((i == level_idx)); 
     }

@@ -52,7 +52,7 @@ public class Obj_icebridge : ObjectB {
 			{
 				Bunny	b	= lvl.bunnies[i];
 				if (
-					(b.state <= 18) &&
+					(b.state <= Bunny.BUNNY_PARACHUTE) &&
 					(b.pos.x > (pos.x - w)) &&
 					(b.pos.x < (pos.x + w)) &&
 					(b.pos.y > (pos.y - h)) &&

@@ -176,7 +176,7 @@ public class Obj_lift : ObjectB {
 			Bunny	b	= lvl.bunnies[i];
 
 			if (
-				(b.state <= 18) &&
+				(b.state <= Bunny.BUNNY_PARACHUTE) &&
 				(b.onground > 5) &&
 				(b.pos.y > top) &&
 				(b.pos.y < bottom) &&
@@ -185,7 +185,7 @@ public class Obj_lift : ObjectB {
 				)
 			{
 				// Rabbits on the deck move with the lift; others inside the outer box that walk
-				// toward it from below are made to jump (state 9) with an upward kick of -2.
+				// toward it from below are made to jump with an upward kick of -2.
 				if (
 						(
 							((pos.x - 62) < b.pos.x)
@@ -213,13 +213,13 @@ public class Obj_lift : ObjectB {
 						)
 					{
 						if (
-								(b.state != 9) &&
-								(b.state <= 18) &&
+								(b.state != Bunny.BUNNY_JUMP) &&
+								(b.state <= Bunny.BUNNY_PARACHUTE) &&
 								(b.jump_needturn == false) &&
 								(b.turning == false)
 							)
 						{
-							b.SetState(9);
+							b.SetState(Bunny.BUNNY_JUMP);
 							b.v.y	= -2;
 						}
 					}

@@ -75,10 +75,10 @@ public class Obj_lift_switch : ObjectB {
 	void	FixedUpdate()
 	{
 		hud_on	= false;
-		// Looks for a new rabbit only when none is held in state 10; a rabbit idle (state 0)
-		// within 5 units horizontally and 30 vertically gets captured.
+		// Looks for a new rabbit only when none is held in BUNNY_USE; a walking rabbit within 5
+		// units horizontally and 30 vertically gets captured.
 		if ((bunny == null) ||
-			(bunny.state != 10)
+			(bunny.state != Bunny.BUNNY_USE)
 			)
 		{
 
@@ -92,17 +92,17 @@ public class Obj_lift_switch : ObjectB {
 					b.pos.x > (pos.x - 5)	&&
 					b.pos.y < (pos.y + 30)	&&
 					b.pos.y > (pos.y - 30)	&&
-					b.state == 0
+					b.state == Bunny.BUNNY_WALK
 					)
 				{
 					fn	= true;
-					// Only a newly found rabbit is switched to state 10; the loop ends after the
+					// Only a newly found rabbit is switched to BUNNY_USE; the loop ends after the
 					// first capture.
 					if (b != bunny)
 					{
 						bunny	= b;
 						fn		= true;;
-						b.SetState(10);
+						b.SetState(Bunny.BUNNY_USE);
 						i	= n;
 					}
 				}
@@ -113,7 +113,7 @@ public class Obj_lift_switch : ObjectB {
 				bunny	= null;
 			}
 		}
-		else if (bunny.state == 10)
+		else if (bunny.state == Bunny.BUNNY_USE)
 		{
 			hud_on	= true;
 		}

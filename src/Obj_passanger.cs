@@ -176,7 +176,7 @@ public class Obj_passanger : ObjectB
 			Bunny	b	= lvl.bunnies[i];
 
 			if (
-				(b.state <= 18) &&
+				(b.state <= Bunny.BUNNY_PARACHUTE) &&
 				(b.onground > 5) &&
 				(b.pos.y > top) &&
 				(b.pos.y < bottom) &&
@@ -213,13 +213,13 @@ public class Obj_passanger : ObjectB
 						)
 					{
 				if (
-						(b.state != 9) &&
-						(b.state <= 18) &&
+						(b.state != Bunny.BUNNY_JUMP) &&
+						(b.state <= Bunny.BUNNY_PARACHUTE) &&
 						(b.jump_needturn == false) &&
 						(b.turning == false)
 					)
 						{
-							b.SetState(9);
+							b.SetState(Bunny.BUNNY_JUMP);
 							b.v.y	= -2;
 						}
 					}

@@ -75,12 +75,12 @@ public class Obj_passanger_switch : ObjectB {
 	{
 		hud_on	= false;
 		if ((bunny == null) ||
-			(bunny.state != 10)
+			(bunny.state != Bunny.BUNNY_USE)
 			)
 		{
 
-			// A rabbit idle within 5 units horizontally and 30 vertically is put in state 10 to
-			// work this switch.
+			// A walking rabbit within 5 units horizontally and 30 vertically is put in BUNNY_USE
+			// to work this switch.
 			int n = lvl.bunnies.Count;
 			bool	fn	= false;
 
@@ -91,7 +91,7 @@ public class Obj_passanger_switch : ObjectB {
 					b.pos.x > (pos.x - 5)	&&
 					b.pos.y < (pos.y + 30)	&&
 					b.pos.y > (pos.y - 30)	&&
-					b.state == 0
+					b.state == Bunny.BUNNY_WALK
 					)
 				{
 					fn	= true;
@@ -99,7 +99,7 @@ public class Obj_passanger_switch : ObjectB {
 					{
 						bunny	= b;
 						fn		= true;;
-						b.SetState(10);
+						b.SetState(Bunny.BUNNY_USE);
 						i	= n;
 					}
 				}
@@ -110,7 +110,7 @@ public class Obj_passanger_switch : ObjectB {
 				bunny	= null;
 			}
 		}
-		else if (bunny.state == 10)
+		else if (bunny.state == Bunny.BUNNY_USE)
 		{
 			hud_on	= true;
 		}

@@ -49,11 +49,11 @@ public class Obj_powerup : ObjectB
 		type	= -1;
 		// Unknown names leave type -1, which is logged; such a pickup gets no sprite and adds
 		// nothing when collected.
-		if (info == "POWERUP_CARROT")		type	= 0;
-		if (info == "POWERUP_SALAD")		type	= 1;
-		if (info == "POWERUP_RADISH")		type	= 2;
-		if (info == "POWERUP_CORN")		type	= 3;
-		if (info == "POWERUP_CAULIFLOWER")	type	= 4;
+		if (info == "POWERUP_CARROT")		type	= POWERUP_CARROT;
+		if (info == "POWERUP_SALAD")		type	= POWERUP_SALAD;
+		if (info == "POWERUP_RADISH")		type	= POWERUP_RADISH;
+		if (info == "POWERUP_CORN")		type	= POWERUP_CORN;
+		if (info == "POWERUP_CAULIFLOWER")	type	= POWERUP_CAULIFLOWER;
 
 		if (info == "POWERUP_CRATE_FIRST")		type	= POWERUP_CRATE_FIRST;
 		if (info == "POWERUP_CRATE_BBUILDER")	type	= POWERUP_CRATE_BBUILDER;
@@ -179,13 +179,13 @@ public class Obj_powerup : ObjectB
 				// if the list has shrunk.
 				Bunny	b	= lvl.bunnies[testoffset];
 				// Pickup radius is 57 units, compared squared to avoid a square root.
-				if ((b.state <= 19) &&
+				if ((b.state <= Bunny.BUNNY_FALL) &&
 					(((b.pos.x - pos.x) * (b.pos.x - pos.x)) +
 					 ((b.pos.y - pos.y) * (b.pos.y - pos.y))) < (57 * 57))
 				{
 					off	= true;
 
-					if (type < 10)
+					if (type < POWERUP_CRATE_FIRST)
 					{
 						playSnd(sfx_ham);
 						switch (type)

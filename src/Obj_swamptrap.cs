@@ -22,15 +22,15 @@ public class Obj_swamptrap : ObjectB {
         var count = list.Count;
         for (var i = 0; i < count; ++i) {
             var bun = list[i];
-            // Bunnies in states above 19 are skipped, and any other bunny inside the box switches
-            // to state 26.
-            if (bun.state > 19) continue;
+            // Bunnies past BUNNY_FALL are skipped, and any other bunny inside the box switches to
+            // BUNNY_FALLDEAD.
+            if (bun.state > Bunny.BUNNY_FALL) continue;
             // The box spans 92 either side in x, and in y from pos.y - 43 to pos.y + 28.
             if (bun.pos.x > pos.x - w
             	&& bun.pos.x < pos.x + w
             	&& bun.pos.y > pos.y - h - 15
             	&& bun.pos.y < pos.y + h) {
-                bun.SetState(26, true);
+                bun.SetState(Bunny.BUNNY_FALLDEAD, true);
             }
         }
     }

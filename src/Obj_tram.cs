@@ -65,9 +65,9 @@ public class Obj_tram : ObjectB {
         for (int i = 0; i < count; ++i) {
             Bunny bun = lvl.bunnies[i];
             // Only grounded bunnies in the box that are heading toward the tram are handled. The
-            // tram is pushed away from the bunny. Walking bunnies turn, and those in states 1 to
-            // 18 reset to state 0.
-            if (bun.turning || bun.state > 18 ||
+            // tram is pushed away from the bunny. Walking bunnies turn, and those in the other
+            // states up to BUNNY_PARACHUTE go back to walking.
+            if (bun.turning || bun.state > Bunny.BUNNY_PARACHUTE ||
                 bun.onground <= 5f ||
                 bun.pos.y <= YUP ||
                 bun.pos.y >= YDN ||
@@ -81,9 +81,9 @@ public class Obj_tram : ObjectB {
 
             bun.pos.x -= bun.v.x;
 
-            if (bun.state != 0 && bun.state <= 18) {
-                bun.SetState(0, true);
-            } else if (bun.state == 0) {
+            if (bun.state != Bunny.BUNNY_WALK && bun.state <= Bunny.BUNNY_PARACHUTE) {
+                bun.SetState(Bunny.BUNNY_WALK, true);
+            } else if (bun.state == Bunny.BUNNY_WALK) {
                 bun.StartTurn();
             }
 

@@ -75,8 +75,7 @@ public class Tutorialctrl : MonoBehaviour {
 		case 3:	// push stop button
 			if(Level.instance.pause==false) tb.PushPause();
 			ring_stop.SetActive(true);
-			// Toolcode 1 means the stop tool has been chosen.
-			if(tb.toolcode==1)			// Push STOP
+			if(tb.toolcode==Bunny.BUNNY_STOP)			// Push STOP
 			{
 				ring_stop.SetActive(false);
 				if(lvl.pause) tb.PushPause();
@@ -92,10 +91,9 @@ public class Tutorialctrl : MonoBehaviour {
 			timer+=Time.deltaTime;
 			if(timer>6)
 			{
-				// State 1 is taken to mean that bunny has been set to stop; while it is not, it
-				// stays controllable.
-				bool rg1=!(lvl.bunnies[0].state==1);
-				bool rg2=!(lvl.bunnies[1].state==1);
+				// While a bunny has not been set to stop, it stays controllable.
+				bool rg1=!(lvl.bunnies[0].state==Bunny.BUNNY_STOP);
+				bool rg2=!(lvl.bunnies[1].state==Bunny.BUNNY_STOP);
 
 				lvl.bunnies[0].nocontrol=!rg1;
 				lvl.bunnies[1].nocontrol=!rg2;
@@ -129,8 +127,8 @@ public class Tutorialctrl : MonoBehaviour {
 				tb.buttons[0].gameObject.SetActive(true);
 				ring_walk.SetActive(true);
 
-				// Toolcode 0 is the walk tool; choosing it lets the bunnies resume.
-				if(tb.toolcode==0)
+				// Choosing the walk tool lets the bunnies resume.
+				if(tb.toolcode==Bunny.BUNNY_WALK)
 				{
 					state++;
 					ring_walk.SetActive(false);
@@ -139,8 +137,8 @@ public class Tutorialctrl : MonoBehaviour {
 			break;
 		case 6:	// resume OK, wait for pointing RINGS
 			// Now the rings mark bunnies still stopped, and only those can be controlled.
-			bool rr1=(lvl.bunnies[0].state==1?true:false);
-			bool rr2=(lvl.bunnies[1].state==1?true:false);
+			bool rr1=(lvl.bunnies[0].state==Bunny.BUNNY_STOP?true:false);
+			bool rr2=(lvl.bunnies[1].state==Bunny.BUNNY_STOP?true:false);
 			
 			lvl.bunnies[0].nocontrol=!rr1;
 			lvl.bunnies[1].nocontrol=!rr2;
